@@ -80,10 +80,9 @@ public static class Program {
 		for (string line; (line = Console.ReadLine ()) != null; ) {
 			string[] words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) continue;
-			MethodInfo button = typeof(UnlockLevels).GetMethod (words[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 			if (words[0] == "wait") {
 				Engine.Run (float.Parse (words[1], CultureInfo.InvariantCulture));
-			} else if (button != null) {
+			} else if (typeof(UnlockLevels).GetMethod (words[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) is MethodInfo button) {
 				button.Invoke (Scene.menu, null);
 			} else {
 				Scene.Hit (words[0]);

@@ -196,7 +196,7 @@ namespace UnityEngine {
 					}
 					Send (script, "Update");
 				}
-				foreach (var invoke in invokes.Where (i => i.time <= Time.now + Epsilon).OrderBy (i => i.time).ToList ()) {
+				foreach (var invoke in invokes.Where (i => Due (i.time)).OrderBy (i => i.time).ToList ()) {
 					invokes.Remove (invoke);
 					Send (invoke.target, invoke.method);
 				}
@@ -211,8 +211,11 @@ namespace UnityEngine {
 			if (!routine.MoveNext ()) return;
 			object wait = routine.Current;
 			double until = Time.now + ((wait as WaitForSeconds)?.seconds ?? 0);
-			coroutines.Add ((routine, () => wait is AsyncOperation operation ? operation.isDone : Time.now + Epsilon >= until));
+			coroutines.Add ((routine, () => wait is AsyncOperation operation ? operation.isDone : Due (until)));
 		}
+
+		/// <summary>Whether scaled time has reached time.</summary>
+		static bool Due (double time) { return time <= Time.now + Epsilon; }
 
 		/// <summary>Calls target's method by name, private ones included, where it has one.</summary>
 		internal static object Send (object target, string method, params object[] args) {
