@@ -26,7 +26,7 @@ public class UnlockLevels : MonoBehaviour {
 	private Slider sliderLoadingProgressBar;
 
 	private int currentMissionLevel = 1;
-	private int level_number = 1;
+	private int levelBuildIndex = 1;
 	private string levelNameToLoad;
 
 	void Awake(){
@@ -92,11 +92,11 @@ public class UnlockLevels : MonoBehaviour {
 	/// </summary>
 	IEnumerator MoveSlider(){
 
-		float sle = 0;
+		float progress = 0;
 		
-		while (sle < 1.11f) {
-			sle += 0.01f;
-			sliderLoadingProgressBar.value = sle;
+		while (progress < 1.11f) {
+			progress += 0.01f;
+			sliderLoadingProgressBar.value = progress;
 			yield return new WaitForSeconds (1f);
 		}
 
@@ -122,11 +122,8 @@ public class UnlockLevels : MonoBehaviour {
 		AdsManager.Instance.showBanner ();
 	}
 
-	/// <summary>
-	/// level_number is a scene build index, not a mission number.
-	/// </summary>
 	public void loadlevelPanel(){
-		Application.LoadLevel (level_number);
+		Application.LoadLevel (levelBuildIndex);
 	}
 
 	public void ShowPanelLoading(){
@@ -415,39 +412,39 @@ public class UnlockLevels : MonoBehaviour {
 		}
 		// Defaults the selection to the same index as Select_level1, so Load_level works before
 		// any pick.
-		level_number = 2;
+		levelBuildIndex = 2;
 		Invoke ("hideBannerAd",0f);
 	}
 	/// <summary>
 	/// Each Select_levelK stores build index K+1 for Load_level.
 	/// </summary>
 	public void Select_level1(){
-		level_number = 2;
+		levelBuildIndex = 2;
 		Invoke ("hideBannerAd",0f);
 
 	}
 	public void Select_level2(){
-		level_number = 3;
+		levelBuildIndex = 3;
 		Invoke ("hideBannerAd",0f);
 		
 	}
 	public void Select_level3(){
-		level_number = 4;
+		levelBuildIndex = 4;
 		Invoke ("hideBannerAd",0f);
 		
 	}
 	public void Select_level4(){
-		level_number = 5;
+		levelBuildIndex = 5;
 		Invoke ("hideBannerAd",0f);
 		
 	}
 	public void Select_level5(){
-		level_number = 6;
+		levelBuildIndex = 6;
 		Invoke ("hideBannerAd",0f);
 		
 	}
 	public void Select_level6(){
-		level_number = 7;
+		levelBuildIndex = 7;
 		Invoke ("hideBannerAd",0f);
 		
 	}
