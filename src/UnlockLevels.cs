@@ -72,10 +72,10 @@ public class UnlockLevels : MonoBehaviour {
 	void Update (){
 
 		// isLoading makes the async load start only once, even though startLoading stays true.
-		if ((this.startLoading) && (!this.isLoading))
+		if (startLoading && !isLoading)
 		{
-			this.isLoading = true;
-			StartCoroutine("ShowSceneLoadingProgressBar");
+			isLoading = true;
+			StartCoroutine("LoadLevelByName");
 		}
 	}
 
@@ -107,7 +107,7 @@ public class UnlockLevels : MonoBehaviour {
 	/// <summary>
 	/// Loads by scene name. The Select_level/Load_level path loads by build index instead.
 	/// </summary>
-	IEnumerator ShowSceneLoadingProgressBar() {
+	IEnumerator LoadLevelByName() {
 
 		asyncLoadLevel = Application.LoadLevelAsync(levelNameToLoad);
 		yield return asyncLoadLevel;
