@@ -81,7 +81,7 @@ public class player_health : MonoBehaviour {
 	/// Sets the time scale to 0, which stops pending Invokes, WaitForSeconds and physics until
 	/// something sets it back.
 	/// </summary>
-	void TimeScale1(){
+	void FreezeTime(){
 		Time.timeScale = 0;
 	}
 	
@@ -174,7 +174,7 @@ public class player_health : MonoBehaviour {
 			AudioListener.volume = 0f;
 						// Freezing is deferred by 0.02s rather than done here, so the zero-delay
 						// ad Invoke above is due before time stops.
-						Invoke ("TimeScale1", 0.02f);
+						Invoke ("FreezeTime", 0.02f);
 						
 				}
 		
